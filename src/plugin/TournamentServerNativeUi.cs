@@ -588,6 +588,7 @@ namespace RoguebookTournamentRedirect
             _addButton = null; _editButton = null; _removeButton = null; _closeGameButton = null; _laterButton = null;
             _updateLabel = null; _updateButton = null;
             _editorRoot = null; _nameInput = null; _urlInput = null; _saveEditorButton = null; _editingEntry = null;
+            _updateNoticeApplied = false;
         }
     }
 }

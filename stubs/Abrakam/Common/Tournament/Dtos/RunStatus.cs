@@ -1,0 +1,10 @@
+// Roguebook stand-in: the player's run status in a tournament.
+namespace Abrakam.Common.Tournament.Dtos
+{
+    public enum RunStatus
+    {
+        InProgress,
+        Finished,
+        UserPendingConfirmation
+    }
+}

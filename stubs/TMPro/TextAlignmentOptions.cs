@@ -1,0 +1,9 @@
+// TextMeshPro stand-in: TMPro.TextAlignmentOptions.
+namespace TMPro
+{
+    public enum TextAlignmentOptions
+    {
+        Center,
+        MidlineLeft
+    }
+}

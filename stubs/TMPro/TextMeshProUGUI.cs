@@ -1,0 +1,7 @@
+// TextMeshPro stand-in: TMPro.TextMeshProUGUI.
+namespace TMPro
+{
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+}

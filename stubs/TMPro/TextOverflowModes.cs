@@ -1,0 +1,9 @@
+// TextMeshPro stand-in: TMPro.TextOverflowModes.
+namespace TMPro
+{
+    public enum TextOverflowModes
+    {
+        Overflow,
+        Ellipsis
+    }
+}

@@ -1,0 +1,5 @@
+// Unity stand-in: UnityEngine.Events.UnityAction.
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+}

@@ -1,0 +1,8 @@
+// Unity stand-in: UnityEngine.KeyCode.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        Tab = 9
+    }
+}

@@ -1,0 +1,7 @@
+// Unity stand-in: UnityEngine.UI.Image.
+namespace UnityEngine.UI
+{
+    public class Image : Graphic
+    {
+    }
+}
