@@ -1,4 +1,5 @@
 using System.Reflection;
+using Abrakam.Common.Runs;
 using Abrakam.Common.Tournament.Dtos;
 using Abrakam.MainMenu.Tournament.Menu;
 using UnityEngine;
@@ -21,6 +22,21 @@ namespace RoguebookTournamentRedirect.Tests
                 Assert.Contains("Run of tournament 7: challenges 1, 2, 8, 11, epilogue level 4, modifiers PAGE_GAIN_MULTIPLIER=2", screen);
                 Assert.Contains("Rank data: E4 bronze", screen);
                 Assert.Contains("[TOURNAMENT SERVERS *]", Play("click MENU", "click SETTINGS"));
+            }
+        }
+
+        [Fact]
+        public void FetchedPresetIsCachedForLaterRunsOfTheTournament()
+        {
+            using (var server = new TestServer())
+            {
+                Start(server.Url);
+                TournamentEpilogueApi.Fetch(new TournamentDto { id = 7 });
+                server.Files.Remove("/api/tournaments/7/epilogue-challenges");
+
+                var runDataService = new RunDataService(new RunModifierDataService());
+                runDataService.InitializeNewRun(7);
+                Assert.Equal(new[] { 1, 2, 8, 11 }, runDataService.LoadedRun.CurrentRunChallenges);
             }
         }
 
