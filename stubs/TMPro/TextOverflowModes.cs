@@ -3,7 +3,6 @@ namespace TMPro
 {
     public enum TextOverflowModes
     {
-        Overflow,
         Ellipsis
     }
 }

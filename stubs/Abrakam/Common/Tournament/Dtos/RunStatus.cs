@@ -4,7 +4,6 @@ namespace Abrakam.Common.Tournament.Dtos
     public enum RunStatus
     {
         InProgress,
-        Finished,
         UserPendingConfirmation
     }
 }
