@@ -22,8 +22,8 @@ namespace RoguebookTournamentRedirect
 
         public TournamentServerEntry FindByUrl(string url)
         {
-            var wanted = (url ?? "").Trim().TrimEnd('/');
-            return _servers.Find(entry => string.Equals(entry.Url.Trim().TrimEnd('/'), wanted, StringComparison.OrdinalIgnoreCase));
+            var wanted = TournamentUrlConfig.Normalize(url);
+            return _servers.Find(entry => string.Equals(entry.Url, wanted, StringComparison.OrdinalIgnoreCase));
         }
 
         public void Add(string name, string url)

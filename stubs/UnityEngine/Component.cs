@@ -23,9 +23,7 @@ namespace UnityEngine
 
         internal virtual Component Clone()
         {
-            var copy = (Component)MemberwiseClone();
-            copy.Destroyed = false;
-            return copy;
+            return (Component)MemberwiseClone();
         }
 
         internal override void OnDestroyed()

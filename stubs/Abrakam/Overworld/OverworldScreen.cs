@@ -3,7 +3,6 @@ using Abrakam.Common;
 using Abrakam.Common.Runs;
 using Abrakam.GameCore;
 using Abrakam.MainMenu;
-using Abrakam.MainMenu.Tournament.Menu;
 using Abrakam.Overworld.Epilogue;
 using Abrakam.Overworld.EventMessages;
 using Abrakam.Overworld.Map;
@@ -19,13 +18,13 @@ namespace Abrakam.Overworld
         private RunDataService _runDataService;
         private TMP_Text _runText;
 
-        public static void Load(RunLaunchConfig config)
+        public static void Load(long tournamentId)
         {
             SceneManager.LoadScene("OverworldScene");
             var modifiers = new RunModifierDataService();
             var challenges = new ChallengesDataService();
             var runDataService = new RunDataService(modifiers);
-            runDataService.InitializeNewRun(config.TournamentId);
+            runDataService.InitializeNewRun(tournamentId);
             var epilogueService = new EpilogueService();
             epilogueService.Initialize(runDataService, challenges, modifiers);
 

@@ -1,15 +1,12 @@
-// Unity stand-in: UnityEngine.EventSystems.EventSystem; the stand-in game makes none, so current stays null.
+// Unity stand-in: UnityEngine.EventSystems.EventSystem; the stand-in game makes none, so current stays null and nothing is selected.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
         public void SetSelectedGameObject(GameObject selected)
         {
-            currentSelectedGameObject = selected;
         }
     }
 }

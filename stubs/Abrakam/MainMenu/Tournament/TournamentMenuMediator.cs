@@ -35,14 +35,15 @@ namespace Abrakam.MainMenu.Tournament.Menu
             launch();
         }
 
-        private RunLaunchConfig BuildRunLaunchConfig(string runType)
+        // The stand-in's launch config is the tournament's id; every run type plays alike.
+        private long BuildRunLaunchConfig(string runType)
         {
-            return new RunLaunchConfig(_tournamentDto.id, runType);
+            return _tournamentDto.id;
         }
 
-        private void LaunchTournamentRun(RunLaunchConfig config, bool isNewRun)
+        private void LaunchTournamentRun(long tournamentId, bool isNewRun)
         {
-            OverworldScreen.Load(config);
+            OverworldScreen.Load(tournamentId);
         }
     }
 }
