@@ -3,7 +3,7 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; }
 
         public void SetSelectedGameObject(GameObject selected)
         {
