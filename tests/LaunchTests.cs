@@ -21,6 +21,7 @@ namespace RoguebookTournamentRedirect.Tests
                 Assert.Contains("Map generated with modifiers: GOLDEN_FAERIE_TO_ADD=2, MUST_REVEAL_FAERIES=True, GOLDEN_FAERIE_LOCK_BRUSH_AND_INKS=False, RUNE_OF_SIGHT_MULTIPLIER=3, NO_TOWER=True, NO_PATH_TO_BOSS=True, LANTERN_FAERIES_TO_ADD=3, NO_RUNE_OF_SIGHT=True, NO_TOWER=True", screen);
                 Assert.Contains("Run of tournament 7: challenges 1, 2, 8, 11, epilogue level 4, modifiers PAGE_GAIN_MULTIPLIER=2", screen);
                 Assert.Contains("Rank data: E4 bronze", screen);
+                Assert.Contains("[GATE] (selected)", Play("click GATE"));
                 Assert.Contains("[TOURNAMENT SERVERS *]", Play("click MENU", "click SETTINGS"));
             }
         }

@@ -63,6 +63,7 @@ namespace RoguebookTournamentRedirect
         {
             if (!MainMenuDetector.IsInMainMenu)
             {
+                if (!_attempted) return;
                 _attempted = false;
                 DestroyClones();
                 return;

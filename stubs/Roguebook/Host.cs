@@ -1,4 +1,4 @@
-// Host program standing in for Roguebook with BepInEx: builds the main menu, loads the plugin as the chainloader does,
+// Host program standing in for Roguebook with BepInEx: builds the main menu and an event system, loads the plugin as the chainloader does,
 // then reads one command a line from standard input and runs one frame after each.
 using System;
 using System.Collections.Generic;
@@ -8,6 +8,7 @@ using Abrakam.MainMenu;
 using BepInEx.Bootstrap;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -32,6 +33,7 @@ namespace Roguebook
         public static void Start()
         {
             MainMenuScreen.Load();
+            UnityEngine.Object.DontDestroyOnLoad(new GameObject("EventSystem", typeof(EventSystem)));
             Chainloader.Start(typeof(RoguebookTournamentRedirect.Plugin).Assembly);
             PlayerLoop.RunFrame();
         }
@@ -52,6 +54,7 @@ namespace Roguebook
                     }
                     else
                     {
+                        button.Select();
                         button.onClick.Invoke();
                     }
                     break;
@@ -104,7 +107,8 @@ namespace Roguebook
             var text = node.GetComponent<TMP_Text>();
             if (button != null)
             {
-                screen.AppendLine("[" + Label(node) + "]" + (button.interactable ? "" : " (disabled)"));
+                screen.AppendLine("[" + Label(node) + "]" + (button.interactable ? "" : " (disabled)")
+                    + (EventSystem.current.currentSelectedGameObject == node ? " (selected)" : ""));
                 return;
             }
             if (field != null)
