@@ -349,15 +349,15 @@ namespace RoguebookTournamentRedirect
 
         private static void GateEnteredPostfix(object __instance)
         {
-            var goal = AccessTools.Property(__instance.GetType(), "Run")?.GetValue(__instance, null) as Run;
-            if (!TryGetConfig(goal, out var config) || config.challengeIds == null || config.challengeIds.Length == 0)
+            var run = AccessTools.Property(__instance.GetType(), "Run")?.GetValue(__instance, null) as Run;
+            if (!TryGetConfig(run, out var config) || config.challengeIds == null || config.challengeIds.Length == 0)
             {
                 return;
             }
 
             var epilogueService = AccessTools.Property(__instance.GetType(), "EpilogueService")
                 ?.GetValue(__instance, null) ?? _epilogueService;
-            ActivateNativeChallenges(goal, config, epilogueService, "gate-fallback");
+            ActivateNativeChallenges(run, config, epilogueService, "gate-fallback");
         }
 
         private static void ApplyInferredPageGain(object epilogueService, Run run, TournamentEpilogueConfig config)
