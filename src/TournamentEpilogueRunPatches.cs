@@ -69,7 +69,7 @@ namespace RoguebookTournamentRedirect
                 {
                     typeof(Run),
                     typeof(ChallengesDataService),
-                    AccessTools.TypeByName("Abrakam.Overworld.Epilogue.EpilogueService"),
+                    epilogueServiceType,
                     typeof(Action<bool>)
                 });
             if (gateEnteredConstructor != null)
@@ -159,9 +159,9 @@ namespace RoguebookTournamentRedirect
             {
                 RunModifierDataService modifierService = null;
                 foreach (var field in runDataService.GetType().GetFields(
-                    System.Reflection.BindingFlags.Instance |
-                    System.Reflection.BindingFlags.Public |
-                    System.Reflection.BindingFlags.NonPublic))
+                    BindingFlags.Instance |
+                    BindingFlags.Public |
+                    BindingFlags.NonPublic))
                 {
                     modifierService = field.GetValue(runDataService) as RunModifierDataService;
                     if (modifierService != null)
@@ -389,7 +389,7 @@ namespace RoguebookTournamentRedirect
 
         private static bool IsOfficialServer()
         {
-            return string.Equals(TournamentUrlConfig.Normalize(TournamentUrlRuntime.ServerBaseUrl), TournamentUrlConfig.Normalize("https://tournament.roguebook.net"), StringComparison.OrdinalIgnoreCase);
+            return string.Equals(TournamentUrlConfig.Normalize(TournamentUrlRuntime.ServerBaseUrl), TournamentUrlConfig.Normalize(TournamentUrlConfig.OfficialServerUrl), StringComparison.OrdinalIgnoreCase);
         }
     }
 }
